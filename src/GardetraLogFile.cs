@@ -33,13 +33,14 @@ namespace RenreTec.Utils
         }
 
         /// <summary>
-        /// Close leaves mWriter non-null, so IsValid() still returns true afterwards.
+        /// Close releases the file and clears mWriter, so IsValid() returns false afterwards.
         /// </summary>
         public void Close()
         {
             if (IsValid())
             {
                 mWriter.Close();
+                mWriter = null;
             }
         }
 
